@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+
+namespace Ellemex.Recode.JobManager
+{
+	public class ProfileBooleanAttribute : ProfileAttribute<bool?>
+	{
+		public ProfileBooleanAttribute(bool? value)
+			: base(value)
+		{
+		}
+
+		/// <summary>
+		/// Empty or unparsable text clears the value to null instead of keeping the old one.
+		/// </summary>
+		public override void LoadFromString(string value)
+		{
+			ProfileBooleanAttribute profileBooleanAttribute = this;
+			bool value2;
+			bool? nullable;
+			if (string.IsNullOrEmpty(value) || !bool.TryParse(value, out value2))
+			{
+				bool? flag = null;
+				nullable = flag;
+			}
+			else
+			{
+				nullable = new bool?(value2);
+			}
+			profileBooleanAttribute.ID = nullable;
+		}
+
+		public override string SaveToString()
+		{
+			if (ID.HasValue)
+			{
+				return ID.ToString();
+			}
+			return string.Empty;
+		}
+
+		/// <summary>
+		/// Booleans have no supported-value list, so this is ignored.
+		/// </summary>
+		public override void SetSupportedIDs(IEnumerable<string> allowedIds)
+		{
+		}
+	}
+
+}

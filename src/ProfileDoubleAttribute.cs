@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+
+namespace Ellemex.Recode.JobManager
+{
+	public class ProfileDoubleAttribute : ProfileAttribute<double?>
+	{
+		public ProfileDoubleAttribute(double? value)
+			: base(value)
+		{
+		}
+
+		/// <summary>
+		/// Uses invariant culture, like SaveToString, so "1.5" reads the same on any locale. Empty
+		/// or unparsable text gives null.
+		/// </summary>
+		public override void LoadFromString(string value)
+		{
+			ProfileDoubleAttribute profileDoubleAttribute = this;
+			double value2;
+			double? nullable;
+			if (string.IsNullOrEmpty(value) || !double.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out value2))
+			{
+				double? num = null;
+				nullable = num;
+			}
+			else
+			{
+				nullable = new double?(value2);
+			}
+			profileDoubleAttribute.ID = nullable;
+		}
+
+		public override string SaveToString()
+		{
+			if (ID.HasValue)
+			{
+				return ((double)ID).ToString(CultureInfo.InvariantCulture);
+			}
+			return string.Empty;
+		}
+
+		/// <summary>
+		/// Ignored, so SupportedItems is filled only through IProfileAttribute.SupportedAttributes.
+		/// </summary>
+		public override void SetSupportedIDs(IEnumerable<string> allowedIds)
+		{
+		}
+
+		/// <summary>
+		/// Clamps to the first and last supported items and assumes they are in ascending order.
+		/// With 0.5, 1, 2: 3 gives 2 and 0.1 gives 0.5. A null value or an empty list returns the
+		/// value unchanged.
+		/// </summary>
+		public double? GetValueWithinAllowedRange(double? value)
+		{
+			ProfileAttributeItem<double?> profileAttributeItem = SupportedItems.FirstOrDefault<ProfileAttributeItem<double?>>();
+			ProfileAttributeItem<double?> profileAttributeItem2 = SupportedItems.LastOrDefault<ProfileAttributeItem<double?>>();
+			if (profileAttributeItem2 != null && profileAttributeItem2.ID < value)
+			{
+				value = profileAttributeItem2.ID;
+			}
+			if (profileAttributeItem != null && profileAttributeItem.ID > value)
+			{
+				value = profileAttributeItem.ID;
+			}
+			return value;
+		}
+	}
+}

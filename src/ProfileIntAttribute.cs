@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Ellemex.Recode.JobManager
+{
+	public class ProfileIntAttribute : ProfileAttribute<int?>
+	{
+		public ProfileIntAttribute(int? value)
+			: base(value)
+		{
+		}
+
+		/// <summary>
+		/// Parses with the current culture. Empty or unparsable text clears the value to null.
+		/// </summary>
+		public override void LoadFromString(string value)
+		{
+			ProfileIntAttribute profileIntAttribute = this;
+			int value2;
+			int? nullable;
+			if (string.IsNullOrEmpty(value) || !int.TryParse(value, out value2))
+			{
+				int? num = null;
+				nullable = num;
+			}
+			else
+			{
+				nullable = new int?(value2);
+			}
+			profileIntAttribute.ID = nullable;
+		}
+
+		public override string SaveToString()
+		{
+			if (ID.HasValue)
+			{
+				return ID.ToString();
+			}
+			return string.Empty;
+		}
+
+		/// <summary>
+		/// Unparsable entries are skipped and order is kept. If none parse, the list is empty.
+		/// </summary>
+		public override void SetSupportedIDs(IEnumerable<string> allowedIds)
+		{
+			List<ProfileAttributeItem<int?>> list = new List<ProfileAttributeItem<int?>>();
+			if (allowedIds != null)
+			{
+				foreach (string value in allowedIds)
+				{
+					int value2;
+					if (!string.IsNullOrEmpty(value) && int.TryParse(value, out value2))
+					{
+						list.Add(ProfileAttributeItem<int?>.Create(value2));
+					}
+				}
+			}
+			SupportedItems = ((list.Count <= 0) ? Enumerable.Empty<ProfileAttributeItem<int?>>() : ((IEnumerable<ProfileAttributeItem<int?>>)list.ToArray()));
+		}
+
+		/// <summary>
+		/// Clamps to the first and last supported items and assumes ascending order. With 8, 16,
+		/// 24: 32 gives 24, 4 gives 8, and 12 stays 12. A null value stays null.
+		/// </summary>
+		public int? GetValueWithinAllowedRange(int? value)
+		{
+			ProfileAttributeItem<int?> profileAttributeItem = SupportedItems.FirstOrDefault<ProfileAttributeItem<int?>>();
+			ProfileAttributeItem<int?> profileAttributeItem2 = SupportedItems.LastOrDefault<ProfileAttributeItem<int?>>();
+			if (profileAttributeItem2 != null && profileAttributeItem2.ID < value)
+			{
+				value = profileAttributeItem2.ID;
+			}
+			if (profileAttributeItem != null && profileAttributeItem.ID > value)
+			{
+				value = profileAttributeItem.ID;
+			}
+			return value;
+		}
+	}
+
+}
