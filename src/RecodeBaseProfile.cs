@@ -863,6 +863,7 @@ namespace Ellemex.Recode.JobManager
                 IsAIUpscalingEnabled.SaveOptionsToNode("IsAIUpscalingEnabled"),
 
                 MaxReferenceFrames.SaveOptionsToNode("MaxReferenceFrames"),
+                MaxKeyframeInterval.SaveOptionsToNode("MaxKeyframeInterval"),
                 Deblocking.SaveOptionsToNode("Deblocking"),
                 DeblockingStrength.SaveOptionsToNode("DeblockingStrength"),
                 UMotionVectors.SaveOptionsToNode("UMotionVectors"),

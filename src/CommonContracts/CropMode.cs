@@ -1,0 +1,8 @@
+namespace Ellemex.Recode.CommonContracts
+{
+	public enum CropMode
+	{
+		None,
+		Auto
+	}
+}

@@ -1,0 +1,9 @@
+namespace Ellemex.Recode.CommonContracts.Encoding
+{
+	public enum BitrateMode
+	{
+		Unknown,
+		CBR,
+		VBR
+	}
+}

@@ -1,0 +1,7 @@
+namespace Ellemex.Recode.CommonContracts.Encoding
+{
+	public enum ResizingMethod
+	{
+		Unknown
+	}
+}

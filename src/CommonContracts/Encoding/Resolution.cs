@@ -1,0 +1,8 @@
+namespace Ellemex.Recode.CommonContracts.Encoding
+{
+	public enum Resolution
+	{
+		Unknown,
+		Custom
+	}
+}

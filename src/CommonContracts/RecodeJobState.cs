@@ -1,0 +1,9 @@
+namespace Ellemex.Recode.CommonContracts
+{
+	public enum RecodeJobState
+	{
+		Idle,
+		Running,
+		Finished
+	}
+}

@@ -1,0 +1,7 @@
+namespace Ellemex.Recode.CommonContracts
+{
+	public enum RecodeLimitationState
+	{
+		Disabled
+	}
+}
