@@ -2,6 +2,7 @@ namespace Ellemex.Recode.CommonContracts.Encoding
 {
 	public enum TargetType
 	{
-		Unknown
+		Unknown,
+		FileSize
 	}
 }
