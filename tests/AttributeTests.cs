@@ -10,7 +10,7 @@ namespace Ellemex.Recode.JobManager.Tests
 		[Fact]
 		public void AudioAttributesRoundTripWithACustomBitRate()
 		{
-			ProfileAudioAttributes audio = new ProfileAudioAttributes(Samples.XElement("<AudioAttributes AudioFormatID='AAC' AudioBitRateID='96' AmpFactor='500' BitsPerSample='24' />"));
+			ProfileAudioAttributes audio = new ProfileAudioAttributes(Samples.Parse("<AudioAttributes AudioFormatID='AAC' AudioBitRateID='96' AmpFactor='500' BitsPerSample='24' />"));
 
 			XElement saved = audio.SaveToNode();
 			ProfileAudioAttributes loaded = new ProfileAudioAttributes(saved);

@@ -1,5 +1,5 @@
+using System.Xml.Linq;
 using Ellemex.Recode.CommonContracts;
-using Ellemex.Recode.JobManager;
 using Xunit;
 
 // ProfileAttributeItem keeps one static cache per value type, which the library does not lock.
@@ -41,8 +41,8 @@ namespace Ellemex.Recode.JobManager.Tests
 		{
 			return new[]
 			{
-				new RecodeDevice(XElement($"<Device GUID='{Phone}' Name='Phone' DefaultProfileGUID='p1' />")),
-				new RecodeDevice(XElement($"<Device GUID='{Tablet}' Name='Tablet' DefaultProfileGUID='p2' />")),
+				new RecodeDevice(Parse($"<Device GUID='{Phone}' Name='Phone' DefaultProfileGUID='p1' />")),
+				new RecodeDevice(Parse($"<Device GUID='{Tablet}' Name='Tablet' DefaultProfileGUID='p2' />")),
 			};
 		}
 
@@ -79,9 +79,9 @@ namespace Ellemex.Recode.JobManager.Tests
 				""";
 		}
 
-		public static System.Xml.Linq.XElement XElement(string xml)
+		public static XElement Parse(string xml)
 		{
-			return System.Xml.Linq.XElement.Parse(xml);
+			return XElement.Parse(xml);
 		}
 	}
 }

@@ -16,7 +16,7 @@ namespace Ellemex.Recode.JobManager.Tests
 		[Fact]
 		public void SingleContainerResolvesTheMainDeviceAndEmbeddedJobsShareIt()
 		{
-			RecodeSingleJobContainer container = Load(Samples.XElement(Samples.Job($"<EmbeddedJobs><Job GUID='e1' DeviceGUID='{Samples.Tablet}' /></EmbeddedJobs>")));
+			RecodeSingleJobContainer container = Load(Samples.Parse(Samples.Job($"<EmbeddedJobs><Job GUID='e1' DeviceGUID='{Samples.Tablet}' /></EmbeddedJobs>")));
 
 			Assert.IsType<RecodeSingleJobContainer>(container);
 			Assert.Same(_devices[0], container.Job.Device);
@@ -33,7 +33,7 @@ namespace Ellemex.Recode.JobManager.Tests
 		[Fact]
 		public void GlobalVideoQualityIsSavedOnlyWithEmbeddedJobs()
 		{
-			RecodeSingleJobContainer container = Load(Samples.XElement(Samples.Job()));
+			RecodeSingleJobContainer container = Load(Samples.Parse(Samples.Job()));
 
 			Assert.Null(container.Save().Attribute("GlobalVideoQuality"));
 			Assert.Equal(0.5, Load(container.Save()).GlobalVideoQuality);
@@ -42,7 +42,7 @@ namespace Ellemex.Recode.JobManager.Tests
 		[Fact]
 		public void GroupResolvesEachDeviceAndReloadsAsGroup()
 		{
-			XElement element = Samples.XElement($"""
+			XElement element = Samples.Parse($"""
 				<Job IsGroup="true"><EmbeddedJobs>
 				  <Job GUID="a" DeviceGUID="{Samples.Phone}" />
 				  <Job GUID="b" DeviceGUID="{Samples.Tablet.ToLowerInvariant()}" />
@@ -67,7 +67,7 @@ namespace Ellemex.Recode.JobManager.Tests
 			RecodeJob main = new RecodeJob { GUID = "main" };
 			main.Device = _devices[1];
 
-			RecodeJobContainer container = new RecodeJobContainer(main, Samples.XElement($"<EmbeddedJobs><Job GUID='e' DeviceGUID='{Samples.Phone}' /></EmbeddedJobs>"));
+			RecodeJobContainer container = new RecodeJobContainer(main, Samples.Parse($"<EmbeddedJobs><Job GUID='e' DeviceGUID='{Samples.Phone}' /></EmbeddedJobs>"));
 
 			Assert.Same(_devices[1], Assert.Single(container.EmbeddedJobs).Device);
 			Assert.Equal("e", container.Save().Element("EmbeddedJobs").Element("Job").Attribute("GUID").Value);

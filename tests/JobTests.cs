@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Xml.Linq;
 using Ellemex.Recode.CommonContracts;
 using Ellemex.Recode.CommonContracts.Encoding;
 using Xunit;
@@ -11,7 +10,7 @@ namespace Ellemex.Recode.JobManager.Tests
 		[Fact]
 		public void SaveAndLoadKeepAttributesProfileItemsAndSubtitles()
 		{
-			RecodeJob job = new RecodeJob(new RecodeJob(Samples.XElement(Samples.Job())).SaveToNode());
+			RecodeJob job = new RecodeJob(new RecodeJob(Samples.Parse(Samples.Job())).SaveToNode());
 
 			Assert.Equal(("j1", Samples.Phone, "Holiday", 2, RecodeJobState.Running, 3, MediaSourceType.VideoFile, true, "/out"),
 				(job.GUID, job.DeviceGUID, job.Title, job.Copies, job.JobState, job.JobType, job.MediaType, job.DeleteSource, job.TargetPath));
@@ -36,7 +35,7 @@ namespace Ellemex.Recode.JobManager.Tests
 		[Fact]
 		public void CopyFromClonesItemsAndKeepsTheSourceDeviceGuid()
 		{
-			RecodeJob source = new RecodeJob(Samples.XElement(Samples.Job()));
+			RecodeJob source = new RecodeJob(Samples.Parse(Samples.Job()));
 			RecodeJob copy = new RecodeJob();
 
 			Assert.True(copy.CopyFrom(source));
@@ -52,7 +51,7 @@ namespace Ellemex.Recode.JobManager.Tests
 		[Fact]
 		public void DumpLogListsTheFields()
 		{
-			string log = new RecodeJob(Samples.XElement(Samples.Job())).DumpLog();
+			string log = new RecodeJob(Samples.Parse(Samples.Job())).DumpLog();
 
 			Assert.Contains("GUID: j1", log);
 			Assert.Contains("Copies: 2", log);
@@ -63,7 +62,7 @@ namespace Ellemex.Recode.JobManager.Tests
 		[Fact]
 		public void AddJobMediaSourceItemReplacesByUniqueIdAndUnknownIdGivesNull()
 		{
-			RecodeJob job = new RecodeJob(Samples.XElement(Samples.Job()));
+			RecodeJob job = new RecodeJob(Samples.Parse(Samples.Job()));
 			JobMediaSourceItem replacement = new JobMediaSourceItem { UniqueID = "plain" };
 
 			job.AddJobMediaSourceItem(replacement);

@@ -11,7 +11,7 @@ namespace Ellemex.Recode.JobManager.Tests
 	{
 		private static RecodeBaseProfile Load(bool isSupportMpeg4Encoding = true)
 		{
-			return new RecodeBaseProfile(Samples.XElement(Samples.Profile), isSupportMpeg4Encoding);
+			return new RecodeBaseProfile(Samples.Parse(Samples.Profile), isSupportMpeg4Encoding);
 		}
 
 		[Fact]

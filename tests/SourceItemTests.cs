@@ -74,7 +74,7 @@ namespace Ellemex.Recode.JobManager.Tests
 		[Fact]
 		public void OmittedValuesLoadAsTheirFallbacks()
 		{
-			JobMediaSourceItem item = JobMediaSourceItemFactory.Create(Samples.XElement("<MediaSourceItem ID='x' Enabled='false' TrimStart='bad' />"));
+			JobMediaSourceItem item = JobMediaSourceItemFactory.Create(Samples.Parse("<MediaSourceItem ID='x' Enabled='false' TrimStart='bad' />"));
 
 			Assert.Equal((-1, TimeSpan.Zero, TimeSpan.FromTicks(-1), CropMode.None, CropAspectRatio.Unknown), (item.Index, item.Trim.Start, item.Trim.End, item.CropMode, item.CropAspect));
 			Assert.Null(item.AudioAttributes);
