@@ -108,7 +108,7 @@ namespace Ellemex.Recode.JobManager
         /// <summary>
         /// Supported item elements associated with this attribute value.
         /// </summary>
-        public IEnumerable<ProfileAttributeItem<T>> SupportedItems { get; private set; }
+        public IEnumerable<ProfileAttributeItem<T>> SupportedItems { get { return base.SupportedItems; } private set { base.SupportedItems = value; } }
 
         /// <summary>
         /// Create an extended attribute object with a given list of allowed id names.

@@ -166,7 +166,7 @@ namespace Ellemex.Recode.JobManager
 				XmlDoc.CreateAttribute("AudioBitRateID", AudioBitRateID.SaveToString(), "Unknown"),
 				new XAttribute("AudioSamplingRateID", AudioSamplingRateID.SaveToString()),
 				XmlDoc.CreateStringAttribute("BitsPerSample", BitsPerSample.SaveToString()),
-				XmlDoc.CreateAttribute("CompressionLevel", CompressionLevel, 0),
+				XmlDoc.CreateAttribute("CompressionLevel", CompressionLevel, 1),
 				XmlDoc.CreateAttribute("AudioQuality", AudioQuality, 0),
 				XmlDoc.CreateAttribute("AmpFactor", AmpFactor, 1000),
 				new XAttribute("AudioChannelID", AudioChannelID.SaveToString())

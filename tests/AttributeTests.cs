@@ -10,13 +10,13 @@ namespace Ellemex.Recode.JobManager.Tests
 		[Fact]
 		public void AudioAttributesRoundTripWithACustomBitRate()
 		{
-			ProfileAudioAttributes audio = new ProfileAudioAttributes(Samples.Parse("<AudioAttributes AudioFormatID='AAC' AudioBitRateID='96' AmpFactor='500' BitsPerSample='24' />"));
+			ProfileAudioAttributes audio = new ProfileAudioAttributes(Samples.Parse("<AudioAttributes AudioFormatID='AAC' AudioBitRateID='96' AmpFactor='500' BitsPerSample='24' CompressionLevel='0' />"));
 
 			XElement saved = audio.SaveToNode();
 			ProfileAudioAttributes loaded = new ProfileAudioAttributes(saved);
 
 			Assert.Equal("96", saved.Attribute("AudioBitRateID").Value);
-			Assert.Equal((AudioBitRate.Custom, 96, 500, 24), (loaded.AudioBitRateID.ID, loaded.AudioBitRateID.NumValue, loaded.AmpFactor, loaded.BitsPerSample.ID));
+			Assert.Equal((AudioBitRate.Custom, 96, 500, 24, 0), (loaded.AudioBitRateID.ID, loaded.AudioBitRateID.NumValue, loaded.AmpFactor, loaded.BitsPerSample.ID, loaded.CompressionLevel));
 			Assert.True(loaded.IsEqualTo(audio));
 			loaded.AudioBitRateID.LoadFromString("128");
 			Assert.False(loaded.IsEqualTo(audio));
