@@ -58,8 +58,7 @@ namespace Ellemex.Recode.JobManager
 				IEnumerable<ProfileAttributeItem<T>> supportedItems;
 				if (value.Any<object>())
 				{
-					IEnumerable<ProfileAttributeItem<T>> array = value.Select((object o) => ProfileAttributeItem<T>.Create((T)((object)o))).ToArray<ProfileAttributeItem<T>>();
-					supportedItems = array;
+					supportedItems = value.Select((object o) => ProfileAttributeItem<T>.Create((T)o)).ToArray<ProfileAttributeItem<T>>();
 				}
 				else
 				{

@@ -14,19 +14,15 @@ namespace Ellemex.Recode.JobManager
 		/// </summary>
 		public override void LoadFromString(string value)
 		{
-			ProfileBooleanAttribute profileBooleanAttribute = this;
-			bool value2;
-			bool? nullable;
-			if (string.IsNullOrEmpty(value) || !bool.TryParse(value, out value2))
+			bool parsed;
+			if (string.IsNullOrEmpty(value) || !bool.TryParse(value, out parsed))
 			{
-				bool? flag = null;
-				nullable = flag;
+				ID = null;
 			}
 			else
 			{
-				nullable = new bool?(value2);
+				ID = parsed;
 			}
-			profileBooleanAttribute.ID = nullable;
 		}
 
 		public override string SaveToString()

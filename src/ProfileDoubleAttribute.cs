@@ -17,19 +17,15 @@ namespace Ellemex.Recode.JobManager
 		/// </summary>
 		public override void LoadFromString(string value)
 		{
-			ProfileDoubleAttribute profileDoubleAttribute = this;
-			double value2;
-			double? nullable;
-			if (string.IsNullOrEmpty(value) || !double.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out value2))
+			double parsed;
+			if (string.IsNullOrEmpty(value) || !double.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out parsed))
 			{
-				double? num = null;
-				nullable = num;
+				ID = null;
 			}
 			else
 			{
-				nullable = new double?(value2);
+				ID = parsed;
 			}
-			profileDoubleAttribute.ID = nullable;
 		}
 
 		public override string SaveToString()

@@ -16,19 +16,15 @@ namespace Ellemex.Recode.JobManager
 		/// </summary>
 		public override void LoadFromString(string value)
 		{
-			ProfileIntAttribute profileIntAttribute = this;
-			int value2;
-			int? nullable;
-			if (string.IsNullOrEmpty(value) || !int.TryParse(value, out value2))
+			int parsed;
+			if (string.IsNullOrEmpty(value) || !int.TryParse(value, out parsed))
 			{
-				int? num = null;
-				nullable = num;
+				ID = null;
 			}
 			else
 			{
-				nullable = new int?(value2);
+				ID = parsed;
 			}
-			profileIntAttribute.ID = nullable;
 		}
 
 		public override string SaveToString()
@@ -50,14 +46,14 @@ namespace Ellemex.Recode.JobManager
 			{
 				foreach (string value in allowedIds)
 				{
-					int value2;
-					if (!string.IsNullOrEmpty(value) && int.TryParse(value, out value2))
+					int parsed;
+					if (!string.IsNullOrEmpty(value) && int.TryParse(value, out parsed))
 					{
-						list.Add(ProfileAttributeItem<int?>.Create(value2));
+						list.Add(ProfileAttributeItem<int?>.Create(parsed));
 					}
 				}
 			}
-			SupportedItems = ((list.Count <= 0) ? Enumerable.Empty<ProfileAttributeItem<int?>>() : ((IEnumerable<ProfileAttributeItem<int?>>)list.ToArray()));
+			SupportedItems = (list.Count <= 0) ? Enumerable.Empty<ProfileAttributeItem<int?>>() : list.ToArray();
 		}
 
 		/// <summary>
