@@ -51,15 +51,15 @@ namespace Ellemex.Recode.JobManager
 		/// </summary>
 		public double? GetValueWithinAllowedRange(double? value)
 		{
-			ProfileAttributeItem<double?> profileAttributeItem = SupportedItems.FirstOrDefault<ProfileAttributeItem<double?>>();
-			ProfileAttributeItem<double?> profileAttributeItem2 = SupportedItems.LastOrDefault<ProfileAttributeItem<double?>>();
-			if (profileAttributeItem2 != null && profileAttributeItem2.ID < value)
+			ProfileAttributeItem<double?> lowest = SupportedItems.FirstOrDefault<ProfileAttributeItem<double?>>();
+			ProfileAttributeItem<double?> highest = SupportedItems.LastOrDefault<ProfileAttributeItem<double?>>();
+			if (highest != null && highest.ID < value)
 			{
-				value = profileAttributeItem2.ID;
+				value = highest.ID;
 			}
-			if (profileAttributeItem != null && profileAttributeItem.ID > value)
+			if (lowest != null && lowest.ID > value)
 			{
-				value = profileAttributeItem.ID;
+				value = lowest.ID;
 			}
 			return value;
 		}

@@ -129,15 +129,15 @@ namespace Ellemex.Recode.JobManager
 			{
 				return value;
 			}
-			ProfileAttributeItem<T> profileAttributeItem = SupportedItems.FirstOrDefault((ProfileAttributeItem<T> o) => System.Convert.ToInt32(o.ID) > 0);
-			ProfileAttributeItem<T> profileAttributeItem2 = SupportedItems.LastOrDefault<ProfileAttributeItem<T>>();
-			if (profileAttributeItem2 != null && System.Convert.ToInt32(profileAttributeItem2.ID) < value)
+			ProfileAttributeItem<T> lowest = SupportedItems.FirstOrDefault((ProfileAttributeItem<T> o) => System.Convert.ToInt32(o.ID) > 0);
+			ProfileAttributeItem<T> highest = SupportedItems.LastOrDefault<ProfileAttributeItem<T>>();
+			if (highest != null && System.Convert.ToInt32(highest.ID) < value)
 			{
-				value = System.Convert.ToInt32(profileAttributeItem2.ID);
+				value = System.Convert.ToInt32(highest.ID);
 			}
-			if (profileAttributeItem != null && System.Convert.ToInt32(profileAttributeItem.ID) > value)
+			if (lowest != null && System.Convert.ToInt32(lowest.ID) > value)
 			{
-				value = System.Convert.ToInt32(profileAttributeItem.ID);
+				value = System.Convert.ToInt32(lowest.ID);
 			}
 			return value;
 		}

@@ -62,15 +62,15 @@ namespace Ellemex.Recode.JobManager
 		/// </summary>
 		public int? GetValueWithinAllowedRange(int? value)
 		{
-			ProfileAttributeItem<int?> profileAttributeItem = SupportedItems.FirstOrDefault<ProfileAttributeItem<int?>>();
-			ProfileAttributeItem<int?> profileAttributeItem2 = SupportedItems.LastOrDefault<ProfileAttributeItem<int?>>();
-			if (profileAttributeItem2 != null && profileAttributeItem2.ID < value)
+			ProfileAttributeItem<int?> lowest = SupportedItems.FirstOrDefault<ProfileAttributeItem<int?>>();
+			ProfileAttributeItem<int?> highest = SupportedItems.LastOrDefault<ProfileAttributeItem<int?>>();
+			if (highest != null && highest.ID < value)
 			{
-				value = profileAttributeItem2.ID;
+				value = highest.ID;
 			}
-			if (profileAttributeItem != null && profileAttributeItem.ID > value)
+			if (lowest != null && lowest.ID > value)
 			{
-				value = profileAttributeItem.ID;
+				value = lowest.ID;
 			}
 			return value;
 		}
