@@ -88,7 +88,7 @@ namespace Ellemex.Recode.JobManager
 				// -1 means no stored index, so the item keeps its own.
 				if (Index != -1)
 				{
-					((IItem)mediaItem).Index = Index;
+					item.Index = Index;
 				}
 				ISubtitleStream subtitleStream = item as ISubtitleStream;
 				if (subtitleStream != null && subtitleStream.IsSubtitleOutputModeSupported)
@@ -108,12 +108,12 @@ namespace Ellemex.Recode.JobManager
 		public virtual XElement SaveToNode()
 		{
 			// UniqueID must not be null here, or the XAttribute constructor throws.
-			XElement xelement = new XElement(new XElement("MediaSourceItem", new object[]
+			XElement xelement = new XElement("MediaSourceItem", new object[]
 			{
 				new XAttribute("ID", UniqueID),
 				new XAttribute("Enabled", Enabled),
 				XmlDoc.CreateAttribute("Rotate", Rotate, 0)
-			}));
+			});
 			if (Trim != null)
 			{
 				// Only values that differ from zero start and a -1 tick end are written.

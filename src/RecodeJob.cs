@@ -77,7 +77,6 @@ namespace Ellemex.Recode.JobManager
             // Attribute names here must match those read back in LoadFromNode; CleanUpTargetPath
             // and ProducedFiles are not written and are lost on a save/load round trip.
             return new XElement(
-                new XElement(
                     "Job",
                     new XAttribute("Copies", this.Copies),
                     new XAttribute("DeviceGUID", this.DeviceGUID),
@@ -95,7 +94,7 @@ namespace Ellemex.Recode.JobManager
                     new XAttribute("DeleteSource", this.DeleteSource),
                     this.BaseProfile.SaveToNode(),
                     new XElement("MediaSourceItems", this._jobMediaSourceItems.Select(c => c.Value.SaveToNode())),
-                    new XElement("MediaSourceSubtitles", _subtitleItems.Select(c=> c.SaveToNode())))
+                    new XElement("MediaSourceSubtitles", _subtitleItems.Select(c=> c.SaveToNode()))
                    );
         }
 

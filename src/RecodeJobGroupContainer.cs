@@ -25,7 +25,7 @@ namespace Ellemex.Recode.JobManager
         }
 
         public RecodeJobGroupContainer(IEnumerable<RecodeJob> embeddedJobs)
-            : base((RecodeJob)null, embeddedJobs)
+            : base(null, embeddedJobs)
         {
         }
 
@@ -37,10 +37,8 @@ namespace Ellemex.Recode.JobManager
         {
             // IsGroup true makes CreateContainerFromElement rebuild this as a group on load.
             return this.Save(new XElement(
-                    new XElement(
                         "Job",
                         new XAttribute("IsGroup", true)
-                    )
                 )
             );
         }
